@@ -102,9 +102,9 @@ namespace Multiplayer
 
         public override int GetHashCode()
         {
-            return SessionName.GetHashCode()
-                | ServiceConfigurationId.GetHashCode()
-                | SessionTemplateName.GetHashCode();
+            return StringComparer.CurrentCultureIgnoreCase.GetHashCode(SessionName)
+                | StringComparer.CurrentCultureIgnoreCase.GetHashCode(ServiceConfigurationId)
+                | StringComparer.CurrentCultureIgnoreCase.GetHashCode(SessionTemplateName);
         }
 
         public bool Equals(WindowsMultiplayerSessionReference other)

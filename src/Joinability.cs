@@ -1,0 +1,11 @@
+namespace Multiplayer
+{
+    public enum Joinability
+    {
+        None,
+        JoinableByFriends,
+        InviteOnly,
+        DisableWhileGameInProgress,
+        Closed
+    }
+}

@@ -1,0 +1,12 @@
+namespace Multiplayer
+{
+    public enum MatchmakingStatus
+    {
+        Unknown,
+        None,
+        Searching,
+        Expired,
+        Found,
+        Canceled
+    }
+}

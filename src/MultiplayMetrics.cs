@@ -1,0 +1,11 @@
+namespace Multiplayer
+{
+    public enum MultiplayMetrics
+    {
+        Unknown,
+        BandwidthUp,
+        BandwidthDown,
+        Bandwidth,
+        Latency
+    }
+}

@@ -1,0 +1,12 @@
+namespace Multiplayer
+{
+    public enum MultiplayerInitializationStage
+    {
+        Unknown,
+        None,
+        Joining,
+        Measuring,
+        Evaluating,
+        Failed
+    }
+}

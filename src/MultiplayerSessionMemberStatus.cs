@@ -1,0 +1,10 @@
+namespace Multiplayer
+{
+    public enum MultiplayerSessionMemberStatus
+    {
+        Reserved,
+        Inactive,
+        Ready,
+        Active
+    }
+}

@@ -1,0 +1,9 @@
+namespace Multiplayer
+{
+    public enum MultiplayerSessionRequirement
+    {
+        None,
+        Exists,
+        Bound
+    }
+}

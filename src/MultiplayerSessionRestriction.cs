@@ -1,0 +1,10 @@
+namespace Multiplayer
+{
+    public enum MultiplayerSessionRestriction
+    {
+        Unknown,
+        None,
+        Local,
+        Followed
+    }
+}

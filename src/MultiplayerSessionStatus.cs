@@ -1,0 +1,10 @@
+namespace Multiplayer
+{
+    public enum MultiplayerSessionStatus
+    {
+        Unknown,
+        Active,
+        Inactive,
+        Reserved
+    }
+}

@@ -1,0 +1,10 @@
+namespace Multiplayer
+{
+    public enum MultiplayerSessionType
+    {
+        Unknown,
+        LobbySession,
+        GameSession,
+        MatchSession
+    }
+}

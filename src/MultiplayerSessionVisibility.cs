@@ -1,0 +1,12 @@
+namespace Multiplayer
+{
+    public enum MultiplayerSessionVisibility
+    {
+        Unknown,
+        Any,
+        PrivateSession,
+        Visible,
+        Full,
+        Open
+    }
+}

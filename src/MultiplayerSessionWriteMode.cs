@@ -1,0 +1,10 @@
+namespace Multiplayer
+{
+    public enum MultiplayerSessionWriteMode
+    {
+        CreateNew,
+        UpdateExisting,
+        UpdateOrCreateNew,
+        SynchronizedUpdate
+    }
+}

@@ -1,0 +1,10 @@
+namespace Multiplayer
+{
+    public enum NetworkAddressTranslationSetting
+    {
+        Unknown,
+        Open,
+        Moderate,
+        Strict
+    }
+}

@@ -1,0 +1,9 @@
+namespace Multiplayer
+{
+    public enum PreserveSessionMode
+    {
+        Unknown,
+        Always,
+        Never
+    }
+}

@@ -1,0 +1,13 @@
+namespace Multiplayer
+{
+    public enum SecureTunnelState
+    {
+        Invalid,
+        CreatingOutbound,
+        CreatingInbound,
+        Ready,
+        DeletingLocally,
+        RemoteEndpointTerminated,
+        Deleted
+    }
+}

@@ -1,0 +1,8 @@
+namespace UnityPlugin
+{
+    public enum SocialGroupType
+    {
+        People,
+        Favorites
+    }
+}

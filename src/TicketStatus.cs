@@ -1,0 +1,11 @@
+namespace Multiplayer
+{
+    public enum TicketStatus
+    {
+        Unknown,
+        Expired,
+        Searching,
+        Found,
+        Canceled
+    }
+}

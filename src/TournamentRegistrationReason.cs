@@ -1,0 +1,12 @@
+namespace Multiplayer
+{
+    public enum TournamentRegistrationReason
+    {
+        Unknown,
+        RegistrationClosed,
+        MemberAlreadyRegistered,
+        TournamentFull,
+        TeamEliminated,
+        TournamentCompleted
+    }
+}

@@ -1,0 +1,12 @@
+namespace Multiplayer
+{
+    public enum TournamentRegistrationState
+    {
+        Unknown,
+        Pending,
+        Withdrawn,
+        Rejected,
+        Registered,
+        Completed
+    }
+}

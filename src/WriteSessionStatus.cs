@@ -1,0 +1,14 @@
+namespace Multiplayer
+{
+    public enum WriteSessionStatus
+    {
+        Unknown,
+        AccessDenied,
+        Created,
+        Conflict,
+        HandleNotFound,
+        OutOfSync,
+        SessionDeleted,
+        Updated
+    }
+}
