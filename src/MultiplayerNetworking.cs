@@ -35,6 +35,9 @@ namespace Multiplayer
             return m_GetRemoteSocketAddressBytes;
         }
 
+        // Kept in a static field: native code calls it for as long as the tunnel is registered.
+        private static readonly OnStateChangedThunkDelegate gOnStateChangedThunk = OnStateChangedThunk;
+
         /// <summary>
         /// Called on native event thread when the state of a secure tunnel changes.
         /// </summary>
@@ -109,7 +112,7 @@ namespace Multiplayer
             m_SecureDeviceAssociation = self;
             if (self != IntPtr.Zero)
             {
-                NetworkingManagerPlugin.NetworkingManager_CreateAssociationStateChangedEvent(OnStateChangedThunk, this.GetHandle(), m_SecureDeviceAssociation, out this.m_EventListenerToken);
+                NetworkingManagerPlugin.NetworkingManager_CreateAssociationStateChangedEvent(gOnStateChangedThunk, this.GetHandle(), m_SecureDeviceAssociation, out this.m_EventListenerToken);
             }
         }
 
@@ -128,7 +131,7 @@ namespace Multiplayer
         {
             if (m_EventListenerToken != 0 || m_SecureDeviceAssociation != IntPtr.Zero) 
             {
-                NetworkingManagerPlugin.NetworkingManager_CreateAssociationIncomingEvent_Dispose(m_EventListenerToken, m_SecureDeviceAssociation);
+                NetworkingManagerPlugin.NetworkingManager_CreateAssociationStateChangedEvent_Dispose(m_EventListenerToken, m_SecureDeviceAssociation);
             }
             m_EventListenerToken = 0;
 

@@ -73,9 +73,11 @@ namespace Multiplayer
     /// </summary>
     public SecureTunnelListener(string templateName)
     {
-      NetworkingManagerPlugin.NetworkingManager_CreateAssociationIncomingEvent(templateName, OnIncomingSecureTunnelThunk, this.GetHandle(), out m_EventListenerToken, out m_secureDeviceAssociationTemplate);
+      NetworkingManagerPlugin.NetworkingManager_CreateAssociationIncomingEvent(templateName, gOnIncomingSecureTunnelThunk, this.GetHandle(), out m_EventListenerToken, out m_secureDeviceAssociationTemplate);
     }
 
+    // Kept in a static field: native code calls it for as long as the listener is registered.
+    private static readonly OnIncomingSecureTunnelThunkDelegate gOnIncomingSecureTunnelThunk = OnIncomingSecureTunnelThunk;
     [UnityAOT.MonoPInvokeCallback(typeof(UnityAOT.ObjectResultCallback))]
     private static void OnIncomingSecureTunnelThunk(System.UInt32 hresult, System.IntPtr incomingSecureTunnel, System.IntPtr self)
     {
