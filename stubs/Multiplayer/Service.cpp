@@ -73,9 +73,12 @@ uint32_t WriteSession(int32_t userId, const Session& document, uint32_t writeMod
     written->eTag = NewId();
     if (stored)
     {
-        // The service owns when the session started, its correlation id and its change count.
+        // The service owns when the session started, its correlation id, its change count, its
+        // search handle and its matchmaking server part.
         written->startTime = stored->startTime;
         written->multiplayerCorrelationId = stored->multiplayerCorrelationId;
+        written->searchHandleId = stored->searchHandleId;
+        written->matchmakingServer = stored->matchmakingServer;
         written->changeNumber = stored->changeNumber + 1;
     }
     else
