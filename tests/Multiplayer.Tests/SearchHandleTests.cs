@@ -60,10 +60,10 @@ namespace Multiplayer.Tests
         {
             string scid = Guid.NewGuid().ToString();
             var session = Store(scid, 4);
-            var request = Request(session, 3, "Docks", "Coop");
+            var request = Request(session, 3, "Dock's", "Coop");
             Assert.Equal(new[] { "coop" }, request.Tags.ToArray());
             Assert.Equal(3, request.NumbersMetadata["level"]);
-            Assert.Equal("docks", request.StringsMetadata["map"]);
+            Assert.Equal("dock's", request.StringsMetadata["map"]);
             Assert.Equal(session.SessionReference.SessionName, request.SessionReference.SessionName);
 
             Assert.True(MultiplayerServiceManager.SetSearchHandleAsync(Owner, request, null).Success);
@@ -74,7 +74,7 @@ namespace Multiplayer.Tests
             Assert.Equal(new[] { (1000000000000000UL + Owner).ToString() }, details.SessionOwnerXboxUserIds.ToArray());
             Assert.Equal(new[] { "coop" }, details.Tags.ToArray());
             Assert.Equal(3, details.NumbersMetadata["level"]);
-            Assert.Equal("docks", details.StringsMetadata["map"]);
+            Assert.Equal("dock's", details.StringsMetadata["map"]);
             Assert.Equal(MultiplayerSessionVisibility.Open, details.Visibility);
             Assert.Equal(4u, details.MaxMembersCount);
             Assert.Equal(1u, details.MembersCount);
