@@ -10,7 +10,7 @@ namespace UnityAOT
     public abstract class AsyncOp<TOp> where TOp : AsyncOp<TOp>
     {
         // The HRESULT an op completes with when its native call could not start.
-        public const uint E_FAIL = 0x80004005;
+        private const uint E_FAIL = 0x80004005;
 
         private GCHandle m_Handle;
 

@@ -46,7 +46,7 @@ namespace UnityAOT
             get { return GetDictionary().Keys; }
         }
 
-        public IntPtr GetNativePtr()
+        internal IntPtr GetNativePtr()
         {
             return m_Self;
         }
