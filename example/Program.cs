@@ -2,8 +2,8 @@ using System;
 using Multiplayer;
 
 // What a game does with the library: write a session through the service and read it back, then let
-// the multiplayer manager run a lobby. The native library beside it is the stand-in from
-// stubs/Multiplayer, so everything stays in this process.
+// the multiplayer manager run a lobby, and list the association templates the game declares. The
+// native library beside it is the stand-in from stubs/Multiplayer, so everything stays in this process.
 namespace Example
 {
     public static class Program
@@ -52,6 +52,12 @@ namespace Example
                 }
             }
             Console.WriteLine($"lobby properties: {MultiplayerManager.LobbySession.Properties}");
+
+            NetworkingManager.Create();
+            foreach (var template in SecureDeviceAssociationTemplate.Templates)
+            {
+                Console.WriteLine($"association template: {template.Name}");
+            }
             return 0;
         }
 
