@@ -628,7 +628,7 @@ static void CallBack(ObjectResultCallback callback, uint32_t result, void* lresu
 }
 
 // Forgets a search handle id: in the list, in the service's handles and as its session's.
-static void RemoveSearchHandle(const ustring& handleId)
+static void RemoveSearchHandle(ustring handleId)
 {
     auto& handles = SearchHandles();
     auto found = std::find_if(handles.begin(), handles.end(), [&](const std::shared_ptr<SearchHandle>& handle) {

@@ -132,11 +132,14 @@ namespace Multiplayer.Tests
         }
 
         [Fact]
-        public void ClearingRemovesTheHandleAndUnknownOnesAreNotFound()
+        public void ReplacingOrClearingRemovesTheHandleAndUnknownOnesAreNotFound()
         {
             string scid = Guid.NewGuid().ToString();
             var session = Store(scid);
-            string handleId = Publish(session, 1);
+            string replaced = Publish(session, 1);
+            string handleId = Publish(session, 2);
+            Assert.NotEqual(replaced, handleId);
+            Assert.Equal(E_NOT_FOUND, MultiplayerServiceManager.GetCurrentSessionByHandleAsync(Owner, replaced).ErrorCode);
 
             Assert.True(MultiplayerServiceManager.ClearSearchHandleAsync(Owner, handleId, null).Success);
             Assert.Empty(MultiplayerServiceManager.GetSearchHandlesAsync(Searcher, scid, "game", null, true, "").Result);
