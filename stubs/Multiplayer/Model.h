@@ -176,11 +176,17 @@ struct Session
     bool initializationSucceeded = false;
     uint32_t subscribedChangeTypes = CHANGE_NONE;
     SessionMatchmakingServer matchmakingServer;
+    std::shared_ptr<const Session> base; // the document as read, or null for a new one: a write applies what differs from it
 };
 
 // A deep copy of a session document as the given user sees it (isCurrentUser set on that user's
-// member, if any). Members, references and snapshots are copied, not shared.
+// member, if any), with that copy as its base. Members, references and snapshots are copied, not shared.
 std::shared_ptr<Session> CopySession(const Session& session, int32_t viewerUserId);
+
+// Applies to a stored session what a document changed since its base: the members it added, changed
+// or removed, the session custom properties it set or deleted, and every other value it set. The
+// constants and what the service owns stay as stored.
+void ApplyDocument(Session& stored, const Session& document);
 
 // The member of a session with that Xbox user id, or null.
 std::shared_ptr<SessionMember> FindMember(const Session& session, const ustring& xboxUserId);
@@ -221,8 +227,9 @@ std::shared_ptr<Session> StoredSession(const SessionReference& reference);
 // A new handle id that resolves to the session of that reference.
 ustring NewSessionHandle(const SessionReference& reference);
 
-// Writes a copy of the document under the write mode (see MultiplayerSessionWriteMode), giving a new
-// ETag and the next change number. On success returns S_OK_RESULT, sets status to Created or
+// Writes the document under the write mode (see MultiplayerSessionWriteMode): a copy of it creates the
+// session, or what it changed is applied to the stored one; the session gets a new ETag and the next
+// change number. On success returns S_OK_RESULT, sets status to Created or
 // Updated and result to the stored session as that user sees it; otherwise returns a failure
 // HRESULT and sets status to Conflict, OutOfSync or HandleNotFound. A non-empty handle id writes to
 // the session that handle resolves to.

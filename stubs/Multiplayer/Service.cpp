@@ -68,17 +68,14 @@ uint32_t WriteSession(int32_t userId, const Session& document, uint32_t writeMod
         status = WRITE_STATUS_OUT_OF_SYNC;
         return E_PRECONDITION_FAILED_RESULT;
     }
-    std::shared_ptr<Session> written = CopySession(document, userId);
+    std::shared_ptr<Session> written = CopySession(stored ? *stored : document, userId);
     written->reference = reference;
     written->eTag = NewId();
     if (stored)
     {
-        // The service owns when the session started, its correlation id, its change count, its
-        // search handle and its matchmaking server part.
-        written->startTime = stored->startTime;
-        written->multiplayerCorrelationId = stored->multiplayerCorrelationId;
-        written->searchHandleId = stored->searchHandleId;
-        written->matchmakingServer = stored->matchmakingServer;
+        // What the service owns (when the session started, its correlation id, its search handle and
+        // its matchmaking server part) stays as stored, with the constants.
+        ApplyDocument(*written, document);
         written->changeNumber = stored->changeNumber + 1;
     }
     else

@@ -4,6 +4,7 @@
 
 #include <algorithm>
 #include <nlohmann/json.hpp>
+#include <tuple>
 
 using nlohmann::json;
 
@@ -25,11 +26,12 @@ static std::shared_ptr<SessionReference> CopyReference(const std::shared_ptr<Ses
     return reference ? std::make_shared<SessionReference>(*reference) : nullptr;
 }
 
-std::shared_ptr<Session> CopySession(const Session& session, int32_t viewerUserId)
+static std::shared_ptr<Session> CopyDocument(const Session& session, int32_t viewerUserId)
 {
     auto copy = std::make_shared<Session>(session);
     ustring viewer = XboxUserIdOf(viewerUserId);
     copy->userId = viewerUserId;
+    copy->base = nullptr;
     for (auto& member : copy->members)
     {
         member = CopyMember(*member, viewer);
@@ -40,6 +42,13 @@ std::shared_ptr<Session> CopySession(const Session& session, int32_t viewerUserI
     }
     copy->properties.matchmakingTargetSessionReference = CopyReference(session.properties.matchmakingTargetSessionReference);
     copy->matchmakingServer.targetSessionRef = CopyReference(session.matchmakingServer.targetSessionRef);
+    return copy;
+}
+
+std::shared_ptr<Session> CopySession(const Session& session, int32_t viewerUserId)
+{
+    auto copy = CopyDocument(session, viewerUserId);
+    copy->base = CopyDocument(session, viewerUserId);
     return copy;
 }
 
@@ -132,6 +141,131 @@ uint32_t CompareSessions(const Session& current, const Session& other)
         changes |= CHANGE_INITIALIZATION_STATE;
     }
     return changes;
+}
+
+static bool operator==(const QualityOfServiceMeasurements& a, const QualityOfServiceMeasurements& b)
+{
+    return std::tie(a.memberDeviceToken, a.latency, a.bandwidthDownInKilobitsPerSecond, a.bandwidthUpInKilobitsPerSecond, a.customJson) ==
+           std::tie(b.memberDeviceToken, b.latency, b.bandwidthDownInKilobitsPerSecond, b.bandwidthUpInKilobitsPerSecond, b.customJson);
+}
+
+static bool SameMembers(const std::vector<std::shared_ptr<SessionMember>>& a, const std::vector<std::shared_ptr<SessionMember>>& b);
+
+static bool SameMember(const SessionMember& a, const SessionMember& b)
+{
+    auto values = [](const SessionMember& m)
+    {
+        return std::tie(m.memberId, m.xboxUserId, m.gamertag, m.deviceToken, m.status, m.initializeRequested, m.memberCustomConstantsJson,
+                        m.memberCustomPropertiesJson, m.secureDeviceAddressBase64, m.memberServerMeasurementsJson,
+                        m.matchmakingResultServerMeasurementsJson, m.groups, m.encounters, m.qualityOfServiceMeasurements, m.joinTime,
+                        m.activeTitleId, m.nat, m.initializationEpisode, m.initializationFailureCause, m.isTurnAvailable);
+    };
+    return values(a) == values(b) && SameMembers(a.membersInGroup, b.membersInGroup);
+}
+
+static bool SameMembers(const std::vector<std::shared_ptr<SessionMember>>& a, const std::vector<std::shared_ptr<SessionMember>>& b)
+{
+    return std::equal(a.begin(), a.end(), b.begin(), b.end(),
+                      [](const std::shared_ptr<SessionMember>& x, const std::shared_ptr<SessionMember>& y) { return SameMember(*x, *y); });
+}
+
+static json JsonObject(const ustring& text)
+{
+    json value = json::parse(ToUtf8(text), nullptr, false);
+    return value.is_object() ? value : json::object();
+}
+
+void ApplyDocument(Session& stored, const Session& document)
+{
+    static const Session created;
+    const Session& base = document.base ? *document.base : created;
+    for (auto& member : document.members)
+    {
+        auto before = FindMember(base, member->xboxUserId);
+        if (before && SameMember(*before, *member))
+        {
+            continue;
+        }
+        auto copy = CopyMember(*member, XboxUserIdOf(stored.userId));
+        if (auto current = FindMember(stored, member->xboxUserId))
+        {
+            copy->memberId = current->memberId;
+            *current = *copy;
+        }
+        else
+        {
+            copy->memberId = stored.nextMemberId++;
+            stored.members.push_back(copy);
+        }
+    }
+    for (auto& member : base.members)
+    {
+        if (!FindMember(document, member->xboxUserId))
+        {
+            stored.members.erase(std::remove_if(stored.members.begin(), stored.members.end(),
+                                                [&](const std::shared_ptr<SessionMember>& m) { return m->xboxUserId == member->xboxUserId; }),
+                                 stored.members.end());
+        }
+    }
+
+    json before = JsonObject(base.properties.sessionCustomPropertiesJson);
+    json after = JsonObject(document.properties.sessionCustomPropertiesJson);
+    json properties = JsonObject(stored.properties.sessionCustomPropertiesJson);
+    for (auto& item : after.items())
+    {
+        auto found = before.find(item.key());
+        if (found == before.end() || *found != item.value())
+        {
+            properties[item.key()] = item.value();
+        }
+    }
+    for (auto& item : before.items())
+    {
+        if (!after.contains(item.key()))
+        {
+            properties.erase(item.key());
+        }
+    }
+    stored.properties.sessionCustomPropertiesJson = FromUtf8(properties.dump());
+
+#define APPLY_IF_SET(field)                 \
+    if (!(document.field == base.field))    \
+    {                                       \
+        stored.field = document.field;      \
+    }
+    APPLY_IF_SET(properties.keywords)
+    APPLY_IF_SET(properties.joinRestriction)
+    APPLY_IF_SET(properties.readRestriction)
+    APPLY_IF_SET(properties.closed)
+    APPLY_IF_SET(properties.hostDeviceToken)
+    APPLY_IF_SET(properties.matchmakingServerConnectionString)
+    APPLY_IF_SET(properties.matchmakingTargetSessionConstantsJson)
+    APPLY_IF_SET(properties.serverConnectionStringCandidates)
+    APPLY_IF_SET(properties.matchmakingStatus)
+    APPLY_IF_SET(properties.matchmakingStatusDetails)
+    APPLY_IF_SET(properties.matchmakingEstimatedWaitTime)
+    APPLY_IF_SET(properties.matchmakingResubmit)
+    APPLY_IF_SET(serversJson)
+    APPLY_IF_SET(initializationSucceeded)
+    APPLY_IF_SET(subscribedChangeTypes)
+#undef APPLY_IF_SET
+    if (!SameMembers(document.properties.turnCollection, base.properties.turnCollection))
+    {
+        stored.properties.turnCollection.clear();
+        for (auto& member : document.properties.turnCollection)
+        {
+            stored.properties.turnCollection.push_back(CopyMember(*member, XboxUserIdOf(stored.userId)));
+        }
+    }
+    auto target = [](const Session& session)
+    {
+        auto& reference = session.properties.matchmakingTargetSessionReference;
+        return reference ? ReferenceKey(*reference) : ustring();
+    };
+    if (target(document) != target(base))
+    {
+        stored.properties.matchmakingTargetSessionReference = CopyReference(document.properties.matchmakingTargetSessionReference);
+    }
 }
 
 // ---- helpers ----

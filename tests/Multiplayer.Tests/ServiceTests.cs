@@ -82,6 +82,49 @@ namespace Multiplayer.Tests
         }
 
         [Fact]
+        public void AWriteAppliesWhatTheDocumentChangedAndKeepsTheRest()
+        {
+            var reference = NewReference("scid-apply");
+            CreateJoined(41, reference, s =>
+            {
+                s.SetMaxMembersInSession(4);
+                s.SetVisibility(MultiplayerSessionVisibility.Open);
+                s.SetSessionCustomPropertyJson("stage", "2");
+                s.SessionProperties.SetKeywords(new[] { "raid" });
+            });
+
+            // A second user joins with a new document of its own.
+            var joining = MultiplayerSession.Create(42, reference);
+            joining.Join("{\"ready\":true}");
+            joining.SetSessionCustomPropertyJson("mode", "\"coop\"");
+            Assert.True(MultiplayerServiceManager.WriteSessionAsync(42, joining, MultiplayerSessionWriteMode.UpdateOrCreateNew, null).Success);
+            var read = Read(41, reference);
+            Assert.Equal(new[] { Xuid(41), Xuid(42) }, read.Members.Select(m => m.XboxUserId).ToArray());
+            Assert.Equal(new[] { 1u, 2u }, read.Members.Select(m => m.MemberId).ToArray());
+            Assert.Equal("{\"ready\":true}", read.Members[1].MemberCustomConstantsJson);
+            Assert.Equal(4u, read.SessionConstants.MaxMembersInSession);
+            Assert.Equal(MultiplayerSessionVisibility.Open, read.SessionConstants.GetMultiplayerSessionVisibility);
+            Assert.Equal("{\"mode\":\"coop\",\"stage\":2}", read.SessionProperties.SessionCustomPropertiesJson);
+            Assert.Equal(new[] { "raid" }, read.SessionProperties.Keywords.ToArray());
+
+            // A new document written through an invitation handle joins the session behind the handle.
+            string handle = MultiplayerServiceManager.SendInvitesAsync(41, reference, new[] { Xuid(43) }, 1, "invite", null).Result.Single();
+            var invited = MultiplayerSession.Create(43, NewReference("scid-apply"));
+            invited.Join(null);
+            var viaHandle = MultiplayerServiceManager.WriteSessionAsync(43, invited, MultiplayerSessionWriteMode.UpdateExisting, handle).Result;
+            Assert.Equal(new[] { Xuid(41), Xuid(42), Xuid(43) }, viaHandle.Members.Select(m => m.XboxUserId).ToArray());
+
+            // A member who leaves from a read copy is removed, and a property it deletes is gone; the rest stays.
+            var leaving = Read(42, reference);
+            leaving.Leave();
+            leaving.DeleteSessionCustomPropertyJson("stage");
+            Assert.True(MultiplayerServiceManager.WriteSessionAsync(42, leaving, MultiplayerSessionWriteMode.UpdateExisting, null).Success);
+            var left = Read(41, reference);
+            Assert.Equal(new[] { Xuid(41), Xuid(43) }, left.Members.Select(m => m.XboxUserId).ToArray());
+            Assert.Equal("{\"mode\":\"coop\"}", left.SessionProperties.SessionCustomPropertiesJson);
+        }
+
+        [Fact]
         public void GetSessionsFindsTheSessionsThatPassEveryFilter()
         {
             string scid = Guid.NewGuid().ToString();
