@@ -282,15 +282,11 @@ static bool SetJsonProperty(ustring& objectJson, const char16_t* name, const cha
     try
     {
         json value = json::parse(ToUtf8(valueJson), nullptr, false);
-        json object = json::parse(ToUtf8(objectJson), nullptr, false);
         if (value.is_discarded())
         {
             return false;
         }
-        if (!object.is_object())
-        {
-            object = json::object();
-        }
+        json object = JsonObject(objectJson);
         object[ToUtf8(key)] = value;
         objectJson = FromUtf8(object.dump());
         return true;
