@@ -82,7 +82,7 @@ namespace Multiplayer
             get 
             {
                 var ptr = MultiplayerLobbySessionPlugin.MultiplayerLobbySession_Host(m_Self);
-                if (m_Host == null){
+                if (m_Host == null || (ptr != IntPtr.Zero && m_Host.GetNativePtr() != ptr)){
                     if (ptr != IntPtr.Zero)
                     {
                         m_Host = new MultiplayerMember(ptr);

@@ -123,7 +123,7 @@ namespace Multiplayer.Tests
         [Fact]
         public void SynchronizedHostIsWrittenAndReported()
         {
-            var lobby = Start(User);
+            var lobby = Start(User, OtherUser);
             Assert.Null(lobby.Host);
             lobby.SetSynchronizedHost(lobby.LocalMembers[0], 21);
             var events = Events();
@@ -132,7 +132,12 @@ namespace Multiplayer.Tests
             Assert.Equal(21UL, events[0].Context);
             Assert.Equal(Xuid(User), events[1].HostChangedEventArgs.HostMember.XboxUserId);
             Assert.True(MultiplayerManager.LobbySession.IsHost(Xuid(User)));
-            Assert.Equal(Xuid(User), MultiplayerManager.LobbySession.Host.XboxUserId);
+            Assert.Equal(Xuid(User), lobby.Host.XboxUserId);
+
+            // The host leaves and the other member on its device becomes the host.
+            lobby.RemoveLocalUser(User);
+            Events();
+            Assert.Equal(Xuid(OtherUser), lobby.Host.XboxUserId);
         }
 
         [Fact]
