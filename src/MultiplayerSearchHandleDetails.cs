@@ -350,7 +350,7 @@ namespace Multiplayer
                         }
                     }
                 }
-                return m_NumbersMetadata.GetDictionary();
+                return m_NumbersMetadata != null ? m_NumbersMetadata.GetDictionary() : null;
             }
         }
         public Dictionary<string, string> StringsMetadata
@@ -369,7 +369,7 @@ namespace Multiplayer
                         }
                     }
                 }
-                return m_StringsMetadata.GetDictionary();
+                return m_StringsMetadata != null ? m_StringsMetadata.GetDictionary() : null;
             }
         }
         public MultiplayerSessionVisibility Visibility

@@ -119,7 +119,7 @@ namespace Multiplayer
             m_NumbersMetadata = new NumbersMetadataMap(tmp);
           }
         }
-        return m_NumbersMetadata.GetDictionary();
+        return m_NumbersMetadata != null ? m_NumbersMetadata.GetDictionary() : null;
       }
     }
     public Dictionary<string, string> StringsMetadata
@@ -134,7 +134,7 @@ namespace Multiplayer
             m_StringsMetadata = new StringsMetadataMap(tmp);
           }
         }
-        return m_StringsMetadata.GetDictionary();
+        return m_StringsMetadata != null ? m_StringsMetadata.GetDictionary() : null;
       }
     }
     public ServicesMultiplayerSessionReference SessionReference

@@ -80,6 +80,11 @@ namespace Multiplayer.Tests
             Assert.Equal(1u, details.MembersCount);
             Assert.False(details.Closed);
             Assert.InRange(details.HandleCreationTime, DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow.AddMinutes(1));
+            // A wrapper without a native object has no metadata maps.
+            Assert.Null(new MultiplayerSearchHandleRequest().NumbersMetadata);
+            Assert.Null(new MultiplayerSearchHandleRequest().StringsMetadata);
+            Assert.Null(new MultiplayerSearchHandleDetails().NumbersMetadata);
+            Assert.Null(new MultiplayerSearchHandleDetails().StringsMetadata);
 
             // The handle id becomes the session's and finds the session.
             Assert.Equal(details.HandleId, MultiplayerServiceManager.GetCurrentSessionAsync(Searcher, session.SessionReference).Result.SearchHandleId);
