@@ -103,7 +103,7 @@ namespace Multiplayer
       // pointer twice.
       if (m_Self != System.IntPtr.Zero)
       {
-        MeasureQualityOfServiceResultPlugin.MeasureQualityOfServiceResult_Measurements_Dispose(m_Self);
+        MeasureQualityOfServiceResultPlugin.MeasureQualityOfServiceResult_Dispose(m_Self);
         m_Self = System.IntPtr.Zero;
       }
     }

@@ -22,11 +22,13 @@ namespace Multiplayer
     public static extern System.UInt32 MeasureQualityOfServiceResult_Measurements_Length(System.IntPtr self);
     [System.Runtime.InteropServices.DllImport("Multiplayer", EntryPoint = "MeasureQualityOfServiceResult_Measurements_GetAt", CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
     public static extern System.IntPtr MeasureQualityOfServiceResult_Measurements_GetAt(System.IntPtr self, System.UInt32 idx);
+    [System.Runtime.InteropServices.DllImport("Multiplayer", EntryPoint = "MeasureQualityOfServiceResult_Measurements_Dispose", CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+    public static extern void MeasureQualityOfServiceResult_Measurements_Dispose(System.IntPtr self);
     /// <summary>
     /// DisposeImpl calls this with the result pointer itself.
     /// </summary>
-    [System.Runtime.InteropServices.DllImport("Multiplayer", EntryPoint = "MeasureQualityOfServiceResult_Measurements_Dispose", CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
-    public static extern void MeasureQualityOfServiceResult_Measurements_Dispose(System.IntPtr self);
+    [System.Runtime.InteropServices.DllImport("Multiplayer", EntryPoint = "MeasureQualityOfServiceResult_Dispose", CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+    public static extern void MeasureQualityOfServiceResult_Dispose(System.IntPtr self);
     /// <summary>
     /// metric crosses as its underlying integer value. A zero return becomes null in the wrapper.
     /// </summary>

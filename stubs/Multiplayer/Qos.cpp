@@ -281,6 +281,12 @@ EXPORT void MeasureQualityOfServiceResult_Measurements_Dispose(void* self)
     FreeHandle(self);
 }
 
+EXPORT void MeasureQualityOfServiceResult_Dispose(void* self)
+{
+    STUB_LOCK();
+    FreeHandle(self);
+}
+
 // The measurements of a result that match the address (when given) and the metric (when given).
 static std::vector<Handle> Matching(void* self, void* address, const uint32_t* metric)
 {
