@@ -417,7 +417,7 @@ namespace Multiplayer
 				var thiz = GetStringAsyncOp.GetMyObject(userData);
 				if (thiz != null)
 				{
-                    string returnValue = "It was empty";
+                    string returnValue = null;
                     if (lresult != IntPtr.Zero)
 				    {
 				        returnValue = System.Runtime.InteropServices.Marshal.PtrToStringUni(lresult);
