@@ -102,9 +102,9 @@ namespace Multiplayer
 
         public override int GetHashCode()
         {
-            return StringComparer.CurrentCultureIgnoreCase.GetHashCode(SessionName)
-                | StringComparer.CurrentCultureIgnoreCase.GetHashCode(ServiceConfigurationId)
-                | StringComparer.CurrentCultureIgnoreCase.GetHashCode(SessionTemplateName);
+            return StringComparer.CurrentCultureIgnoreCase.GetHashCode(SessionName ?? "")
+                | StringComparer.CurrentCultureIgnoreCase.GetHashCode(ServiceConfigurationId ?? "")
+                | StringComparer.CurrentCultureIgnoreCase.GetHashCode(SessionTemplateName ?? "");
         }
 
         public bool Equals(WindowsMultiplayerSessionReference other)
