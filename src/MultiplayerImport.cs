@@ -1,11 +1,6 @@
 using System.Runtime.InteropServices;
 using System;
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
-using System;
-using System;
-using System.Collections.Generic;
-using System.Runtime.InteropServices;
 
 namespace Multiplayer{
 public class MultiplayerEventPlugin
