@@ -28,7 +28,7 @@ namespace Multiplayer
     {
       // A null address is sent as a zero pointer. A zero return becomes null rather than a wrapper
       // around nothing.
-      System.IntPtr _retVal = MeasureQualityOfServiceResultPlugin.MeasureQualityOfServiceResult_GetMeasurement(m_Self, address != null ? (System.IntPtr)address.GetNativePtr() : System.IntPtr.Zero, metric);
+      System.IntPtr _retVal = MeasureQualityOfServiceResultPlugin.MeasureQualityOfServiceResult_GetMeasurement(m_Self, address != null ? address.GetNativePtr() : System.IntPtr.Zero, metric);
       if (_retVal == System.IntPtr.Zero)
       {
         return null;
@@ -39,7 +39,7 @@ namespace Multiplayer
 
     public QualityOfServiceMeasurementList GetMeasurementsForDevice(SecureDeviceAddress address)
     {
-      System.IntPtr _retVal = MeasureQualityOfServiceResultPlugin.MeasureQualityOfServiceResult_GetMeasurementsForDevice(m_Self, address != null ? (System.IntPtr)address.GetNativePtr() : System.IntPtr.Zero);
+      System.IntPtr _retVal = MeasureQualityOfServiceResultPlugin.MeasureQualityOfServiceResult_GetMeasurementsForDevice(m_Self, address != null ? address.GetNativePtr() : System.IntPtr.Zero);
       if (_retVal == System.IntPtr.Zero)
       {
         return null;

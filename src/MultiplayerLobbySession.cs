@@ -57,7 +57,7 @@ namespace Multiplayer
         {
             get 
             {
-                if ((object)m_LocalMembers == null)
+                if (m_LocalMembers == null)
                 {
                     m_LocalMembers = new MultiplayerMemberList(MultiplayerLobbySessionPlugin.MultiplayerLobbySession_LocalMembers(m_Self));
                 }
@@ -69,7 +69,7 @@ namespace Multiplayer
         {
             get 
             {
-                if ((object)m_Members == null)
+                if (m_Members == null)
                 {
                     m_Members = new MultiplayerMemberList(MultiplayerLobbySessionPlugin.MultiplayerLobbySession_Members(m_Self));
                 }
