@@ -105,9 +105,6 @@ namespace Multiplayer
       {
         UnityPlugin.MultiplayerLog.LogCallbackException(UnityPlugin.Utils.FormatException(ex));
       }
-      finally 
-      {
-      }
     }
 
     /// <summary>

@@ -37,8 +37,7 @@ namespace Multiplayer
         {
             try
             {
-                bool payload = lresult;
-                OnIsPartyChatActiveChanged?.Invoke(payload);
+                OnIsPartyChatActiveChanged?.Invoke(lresult);
             }
             catch (Exception e)
             {
@@ -54,8 +53,7 @@ namespace Multiplayer
         {
             try
             {
-                bool payload = lresult;
-                OnIsPartyChatSuppressedChanged?.Invoke(payload);
+                OnIsPartyChatSuppressedChanged?.Invoke(lresult);
             }
             catch (Exception e)
             {

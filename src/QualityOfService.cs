@@ -90,9 +90,6 @@ namespace Multiplayer
       {
         UnityPlugin.MultiplayerLog.LogCallbackException(UnityPlugin.Utils.FormatException(ex));
       }
-      finally 
-      {
-      }
     }
   }
 
