@@ -35,34 +35,34 @@ namespace Multiplayer
     /// </summary>
     public static GetObjectAsyncOp<MeasureQualityOfServiceResult> MeasureQualityOfServiceAsync(SecureDeviceAddress[] addresses, QualityOfServiceMetric[] metrics, System.UInt32 timeoutInMilliseconds, System.UInt32 numberOfProbes, GetObjectAsyncOp<MeasureQualityOfServiceResult>.GetObjectAsyncCallback callback = null)
     {
-      System.IntPtr[] _addresses = null;
+      System.IntPtr[] nativeAddresses = null;
       // Null or empty input sends a null array. The count passed below is 0 in both cases, so the
       // array and count always agree.
       if (addresses != null && addresses.Length > 0)
       {
-        _addresses = new System.IntPtr[addresses.Length];
-        for (int __i = 0; __i < addresses.Length; ++__i)
+        nativeAddresses = new System.IntPtr[addresses.Length];
+        for (int i = 0; i < addresses.Length; ++i)
         {
           // A null element throws here, before any native call is made.
-          _addresses[__i] = addresses[__i].GetNativePtr();
+          nativeAddresses[i] = addresses[i].GetNativePtr();
         }
       }
 
-      System.UInt32[] _metrics = null;
+      System.UInt32[] nativeMetrics = null;
       if (metrics != null && metrics.Length > 0)
       {
-        _metrics = new System.UInt32[metrics.Length];
-        for (int __i = 0; __i < metrics.Length; ++__i)
+        nativeMetrics = new System.UInt32[metrics.Length];
+        for (int i = 0; i < metrics.Length; ++i)
         {
           // Each metric is sent as its raw enum number. For example, a metric whose value is 2 is
           // sent as 2u.
-          _metrics[__i] = (System.UInt32)metrics[__i];
+          nativeMetrics[i] = (System.UInt32)metrics[i];
         }
       }
 
       var op = new GetObjectAsyncOp<MeasureQualityOfServiceResult>(callback);
       // op.GetHandle supplies the userData that the thunk uses to find this op again.
-      return op.Validate(QualityOfService_MeasureQualityOfServiceAsync(_addresses, addresses != null ? addresses.Length : 0, _metrics, metrics != null ? metrics.Length : 0, timeoutInMilliseconds, numberOfProbes, gObjectMeasureQualityOfServiceAsyncThunk, op.GetHandle()));
+      return op.Validate(QualityOfService_MeasureQualityOfServiceAsync(nativeAddresses, addresses != null ? addresses.Length : 0, nativeMetrics, metrics != null ? metrics.Length : 0, timeoutInMilliseconds, numberOfProbes, gObjectMeasureQualityOfServiceAsyncThunk, op.GetHandle()));
     }
 
     /// <summary>
