@@ -8,7 +8,7 @@ namespace Multiplayer
     {
         public delegate void StateChangedDelegate(SecureTunnel secureTunnel, SecureTunnelState oldState, SecureTunnelState newState);
 
-        public delegate void OnStateChangedThunkDelegate(UInt32 hresult, IntPtr incomingSecureTunnel, IntPtr self);
+        public delegate void OnStateChangedThunkDelegate(UInt32 oldState, IntPtr secureDeviceAssociation, IntPtr self);
 
         public event StateChangedDelegate OnStateChanged;
 
@@ -27,12 +27,12 @@ namespace Multiplayer
 
         public IntPtr GetRemoteSocketAddressBytes()
         {
-            if (m_GetRemoteSocketAddressBytes == IntPtr.Zero)
+            if (m_RemoteSocketAddressBytes == IntPtr.Zero)
             {
-                m_GetRemoteSocketAddressBytes = SecureDeviceAssociationPlugin.SecureDeviceAssociation_GetRemoteSocketAddressBytes(m_SecureDeviceAssociation);
+                m_RemoteSocketAddressBytes = SecureDeviceAssociationPlugin.SecureDeviceAssociation_GetRemoteSocketAddressBytes(m_SecureDeviceAssociation);
             }
 
-            return m_GetRemoteSocketAddressBytes;
+            return m_RemoteSocketAddressBytes;
         }
 
         // Kept in a static field: native code calls it for as long as the tunnel is registered.
@@ -83,7 +83,7 @@ namespace Multiplayer
 
         // Backing store for properties
         private IntPtr m_SecureDeviceAssociation = IntPtr.Zero;
-        private IntPtr m_GetRemoteSocketAddressBytes = IntPtr.Zero;
+        private IntPtr m_RemoteSocketAddressBytes = IntPtr.Zero;
         private Int64 m_EventListenerToken = 0;
         private GCHandle m_Handle;
         private HostName m_LocalHostName = null;
@@ -135,10 +135,10 @@ namespace Multiplayer
             }
             m_EventListenerToken = 0;
 
-            if (m_GetRemoteSocketAddressBytes != IntPtr.Zero)
+            if (m_RemoteSocketAddressBytes != IntPtr.Zero)
             {
-                SecureDeviceAssociationPlugin.SecureDeviceAssociation_DisposeRemoteSocketAddressBytes(m_GetRemoteSocketAddressBytes);
-                m_GetRemoteSocketAddressBytes = IntPtr.Zero;
+                SecureDeviceAssociationPlugin.SecureDeviceAssociation_DisposeRemoteSocketAddressBytes(m_RemoteSocketAddressBytes);
+                m_RemoteSocketAddressBytes = IntPtr.Zero;
             }
 
             if (m_SecureDeviceAssociation != IntPtr.Zero)

@@ -64,7 +64,7 @@ namespace Multiplayer
     public delegate void OnIncomingSecureTunnelThunkDelegate(System.UInt32 hresult, System.IntPtr incomingSecureTunnel, System.IntPtr self);
     public event IncomingSecureTunnelDelegate OnIncomingSecureTunnel;
     private System.Int64 m_EventListenerToken;
-    private System.IntPtr m_secureDeviceAssociationTemplate;
+    private System.IntPtr m_SecureDeviceAssociationTemplate;
     private System.Runtime.InteropServices.GCHandle m_Handle;
 
     /// <summary>
@@ -73,7 +73,7 @@ namespace Multiplayer
     /// </summary>
     public SecureTunnelListener(string templateName)
     {
-      NetworkingManagerPlugin.NetworkingManager_CreateAssociationIncomingEvent(templateName, gOnIncomingSecureTunnelThunk, this.GetHandle(), out m_EventListenerToken, out m_secureDeviceAssociationTemplate);
+      NetworkingManagerPlugin.NetworkingManager_CreateAssociationIncomingEvent(templateName, gOnIncomingSecureTunnelThunk, this.GetHandle(), out m_EventListenerToken, out m_SecureDeviceAssociationTemplate);
     }
 
     // Kept in a static field: native code calls it for as long as the listener is registered.
@@ -93,11 +93,11 @@ namespace Multiplayer
           {
             // A zero native pointer reaches subscribers as a null tunnel, still paired with the
             // hresult.
-            SecureTunnel ocIncomingSecureTunnel = null;
+            SecureTunnel secureTunnel = null;
             if (incomingSecureTunnel != System.IntPtr.Zero) {
-              ocIncomingSecureTunnel = new SecureTunnel(incomingSecureTunnel);
+              secureTunnel = new SecureTunnel(incomingSecureTunnel);
             }
-            myObject.OnIncomingSecureTunnel(hresult, myObject, ocIncomingSecureTunnel);
+            myObject.OnIncomingSecureTunnel(hresult, myObject, secureTunnel);
           }
         }
       }
@@ -119,28 +119,28 @@ namespace Multiplayer
     public SecureTunnelListener() 
     {
       m_EventListenerToken = 0;
-      m_secureDeviceAssociationTemplate = System.IntPtr.Zero;
+      m_SecureDeviceAssociationTemplate = System.IntPtr.Zero;
     }
 
     public void SetNativePtr(System.IntPtr self)
     {
-      m_secureDeviceAssociationTemplate = self;
+      m_SecureDeviceAssociationTemplate = self;
     }
 
     public System.IntPtr GetNativePtr()
     {
-      return m_secureDeviceAssociationTemplate;
+      return m_SecureDeviceAssociationTemplate;
     }
     public void Dispose()
     {
       // Skipped when both are zero, so a repeated Dispose or a default-constructed listener makes
       // no native call.
-      if (m_EventListenerToken != 0 || m_secureDeviceAssociationTemplate != System.IntPtr.Zero)
+      if (m_EventListenerToken != 0 || m_SecureDeviceAssociationTemplate != System.IntPtr.Zero)
       {
-        NetworkingManagerPlugin.NetworkingManager_CreateAssociationIncomingEvent_Dispose(m_EventListenerToken, m_secureDeviceAssociationTemplate);
+        NetworkingManagerPlugin.NetworkingManager_CreateAssociationIncomingEvent_Dispose(m_EventListenerToken, m_SecureDeviceAssociationTemplate);
       }
       m_EventListenerToken = 0;
-      m_secureDeviceAssociationTemplate = System.IntPtr.Zero;
+      m_SecureDeviceAssociationTemplate = System.IntPtr.Zero;
       FreeHandle();
     }
 
